@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 using DevExpress.Utils;
@@ -82,6 +83,11 @@ namespace DevExpress.XtraEditors.Popup
             resultColor = this.OwnerEdit.EditValue;
             base.ShowPopupForm();
 
+        }
+
+        protected virtual void FindEditColor(Color color)
+        {
+            CellsControl.SelectedIndex = Array.FindIndex(CellsControl.Colors, c => c.ToArgb() == color.ToArgb());
         }
 
         public override void HidePopupForm()
