@@ -33,11 +33,15 @@ public class ColorEditExTests
     }
 
     [Fact]
-    public void PickingACellSetsItsColorAndCloses()
+    public void PickingACellSetsItsColorAndNoColorClearsItBothClosing()
     {
         MethodInfo click = typeof(Control).GetMethod("OnMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
         click.Invoke(Cells, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 1, 30, 0) });
         Assert.Equal(Cells.Colors[8], edit.EditValue);
+        Assert.False(popup.Visible);
+        edit.ShowPopup();
+        ((Button)popup.Controls[0]).PerformClick();
+        Assert.Equal(Color.Empty, edit.EditValue);
         Assert.False(popup.Visible);
     }
 

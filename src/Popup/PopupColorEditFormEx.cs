@@ -25,6 +25,7 @@ namespace DevExpress.XtraEditors.Popup
             btnSystemDefaut.Height = 40;
             btnSystemDefaut.Width = ColorCellsControlViewInfo.BestSize.Width;
             btnSystemDefaut.Location = new Point(0, 0);
+            btnSystemDefaut.Click += new EventHandler(OnSystemDefaultClick);
             this.Controls.Add(btnSystemDefaut);
 
             // create color cells control
@@ -62,6 +63,11 @@ namespace DevExpress.XtraEditors.Popup
             // the edit's new value.
             resultColor = e.Color;
             OwnerEdit.ClosePopup();
+        }
+
+        protected virtual void OnSystemDefaultClick(object sender, EventArgs e)
+        {
+            OnEnterColor(sender, new EnterColorEventArgs(Color.Empty));
         }
 
         public override void ProcessKeyDown(KeyEventArgs e)
