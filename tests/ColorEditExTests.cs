@@ -60,12 +60,23 @@ public class ColorEditExTests
     }
 
     [Fact]
-    public void LockedCellsTakeAClickOrFocusOutsideAsInside()
+    public void MoreColorsKeepsThePopupOpenWhileItsDialogIsUpAndTakesItsColor()
     {
         Point outside = new Point(-1, -1);
         Assert.False(popup.AllowMouseClick(null, outside));
-        Cells.LockFocus = true;
-        Assert.True(popup.AllowMouseClick(null, outside));
-        Assert.True(popup.FormContainsFocus);
+        bool during = false;
+        Timer timer = new Timer();
+        timer.Tick += delegate
+        {
+            timer.Stop();
+            during = popup.Visible && popup.AllowMouseClick(null, outside) && popup.FormContainsFocus;
+            Application.OpenForms[Application.OpenForms.Count - 1].DialogResult = DialogResult.OK;
+        };
+        timer.Start();
+        ((Button)popup.Controls[2]).PerformClick();
+        Assert.True(during);
+        Assert.False(popup.Visible);
+        // The dialog shows the empty color as black.
+        Assert.Equal(Color.Black.ToArgb(), edit.Color.ToArgb());
     }
 }

@@ -49,6 +49,7 @@ namespace DevExpress.XtraEditors.Popup
             // Sits below the top button (40) and the cells (BestSize.Height), so the three
             // controls stack with no overlap.
             btnCustomColors.Location = new Point(0, ColorCellsControlViewInfo.BestSize.Height + 40);
+            btnCustomColors.Click += new EventHandler(OnCustomColorsClick);
             this.Controls.Add(btnCustomColors);
         }
 
@@ -68,6 +69,18 @@ namespace DevExpress.XtraEditors.Popup
         protected virtual void OnSystemDefaultClick(object sender, EventArgs e)
         {
             OnEnterColor(sender, new EnterColorEventArgs(Color.Empty));
+        }
+
+        protected virtual void OnCustomColorsClick(object sender, EventArgs e)
+        {
+            using (ColorDialog dialog = new ColorDialog())
+            {
+                dialog.Color = OwnerEdit.Color;
+                CellsControl.LockFocus = true;
+                DialogResult result = dialog.ShowDialog(this);
+                CellsControl.LockFocus = false;
+                if (result == DialogResult.OK) OnEnterColor(sender, new EnterColorEventArgs(dialog.Color));
+            }
         }
 
         public override void ProcessKeyDown(KeyEventArgs e)
