@@ -29,9 +29,9 @@ namespace DevExpress.XtraEditors.Popup
             this.Controls.Add(btnSystemDefaut);
 
             // create color cells control
-            BaseControl colorCells = new ColorCellsControl();
-            ((ColorCellsControl)colorCells).Properties = OwnerEdit.Properties;
-            ((ColorCellsControl)colorCells).EnterColor += new EnterColorEventHandler(OnEnterColor);
+            ColorCellsControl colorCells = new ColorCellsControl();
+            colorCells.Properties = OwnerEdit.Properties;
+            colorCells.EnterColor += new EnterColorEventHandler(OnEnterColor);
             colorCells.Size = ColorCellsControlViewInfo.BestSize;
             // Starts right under the top button, so the cells fill the band between the two
             // buttons.
