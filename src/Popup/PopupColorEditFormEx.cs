@@ -48,7 +48,7 @@ namespace DevExpress.XtraEditors.Popup
             btnCustomColors.Width = ColorCellsControlViewInfo.BestSize.Width;
             // Sits below the top button (40) and the cells (BestSize.Height), so the three
             // controls stack with no overlap.
-            btnCustomColors.Location = new Point(0, ColorCellsControlViewInfo.BestSize.Height + 40);
+            btnCustomColors.Location = new Point(0, ColorCellsControlViewInfo.BestSize.Height + btnSystemDefaut.Height);
             btnCustomColors.Click += new EventHandler(OnCustomColorsClick);
             this.Controls.Add(btnCustomColors);
         }
